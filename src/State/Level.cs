@@ -9,8 +9,8 @@ namespace StarTaker.State
         public Level() { }
 
 
-        public List<Target> Targets { get; set; }
+        public List<Target> Targets { get; set; } = new List<Target>();
 
-        public List<Trigger> Triggers { get; set; }
+        public List<Trigger> Triggers { get; set; } = new List<Trigger>();
     }
 }
