@@ -39,6 +39,7 @@ namespace ClipperLib
             m_clipper.Clear();
         }
 
-        private Clipper64 m_clipper = new Clipper64();
+        // Clipper 6 removes collinear vertices by default; Clipper2 keeps them unless told not to.
+        private Clipper64 m_clipper = new Clipper64 { PreserveCollinear = false };
     }
 }
