@@ -25,9 +25,6 @@ namespace UnityEngine
         /// <summary>(1, 0).</summary>
         public static Vector2 right => new Vector2(1f, 0f);
 
-        /// <summary>(0, 1).</summary>
-        public static Vector2 up => new Vector2(0f, 1f);
-
         /// <summary>Moves current towards target by at most maxDistanceDelta.</summary>
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
         {
@@ -42,14 +39,8 @@ namespace UnityEngine
         /// <summary>Difference.</summary>
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 
-        /// <summary>Negation.</summary>
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-
         /// <summary>Scaling.</summary>
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-
-        /// <summary>Scaling.</summary>
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
 
         /// <summary>Division by a number.</summary>
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);

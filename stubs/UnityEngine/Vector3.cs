@@ -23,26 +23,11 @@ namespace UnityEngine
             this.z = z;
         }
 
-        /// <summary>(0, 0, 0).</summary>
-        public static Vector3 zero => new Vector3(0f, 0f, 0f);
-
         /// <summary>Sum.</summary>
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 
         /// <summary>Difference.</summary>
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-
-        /// <summary>Negation.</summary>
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
-
-        /// <summary>Scaling.</summary>
-        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-
-        /// <summary>Scaling.</summary>
-        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-
-        /// <summary>Division by a number.</summary>
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         /// <summary>Exact component equality.</summary>
         public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
