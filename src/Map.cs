@@ -75,9 +75,9 @@ namespace StarTaker
             string backgroundMusic;
             properties.TryGetValue(c_backgroundMusicProperty, out backgroundMusic);
             BackgroundMusic = backgroundMusic;
-            CameraMinX = ReadOptionalFloat(properties, c_cameraMinXProperty);
-            CameraMaxX = ReadOptionalFloat(properties, c_cameraMaxXProperty);
-            CameraMinY = ReadOptionalFloat(properties, c_cameraMinYProperty);
+            CameraMinX = properties.GetFloat(c_cameraMinXProperty);
+            CameraMaxX = properties.GetFloat(c_cameraMaxXProperty);
+            CameraMinY = properties.GetFloat(c_cameraMinYProperty);
 
             Layers = new List<TileLayer>();
             ParallaxLayers = new List<ImageLayer>();
@@ -268,17 +268,6 @@ namespace StarTaker
             }
 
             return properties.Elements("property").ToDictionary(property => (string)property.Attribute("name"), property => (string)property.Attribute("value"));
-        }
-
-        private static float? ReadOptionalFloat(Dictionary<string, string> properties, string name)
-        {
-            string value;
-            if (!properties.TryGetValue(name, out value))
-            {
-                return null;
-            }
-
-            return float.Parse(value, CultureInfo.InvariantCulture);
         }
 
         private const string c_backgroundMusicProperty = "background_music";

@@ -1,5 +1,5 @@
+using StarTaker.Utility;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 
 namespace StarTaker
@@ -13,8 +13,8 @@ namespace StarTaker
         public void Init(Dictionary<string, string> properties)
         {
             m_start = transform.position;
-            m_end = new Vector2(ReadFloat(properties, c_endXProperty, m_start.x), ReadFloat(properties, c_endYProperty, m_start.y));
-            m_speed = ReadFloat(properties, c_speedProperty, Game.Instance.DefaultPlatformMoveSpeed);
+            m_end = new Vector2(properties.GetFloat(c_endXProperty) ?? m_start.x, properties.GetFloat(c_endYProperty) ?? m_start.y);
+            m_speed = properties.GetFloat(c_speedProperty) ?? Game.Instance.DefaultPlatformMoveSpeed;
             m_destination = m_end;
         }
 
@@ -25,12 +25,6 @@ namespace StarTaker
             {
                 m_destination = (m_destination == m_end) ? m_start : m_end;
             }
-        }
-
-        private static float ReadFloat(Dictionary<string, string> properties, string name, float defaultValue)
-        {
-            string value;
-            return properties.TryGetValue(name, out value) ? float.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
         }
 
         private const string c_endXProperty = "end_x";
