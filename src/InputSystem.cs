@@ -199,12 +199,15 @@ namespace StarTaker
         }
 
         /// <summary>
-        /// The portal is activated first; Game then saves the destination portal from the event.
+        /// The portal is activated first; only if it loaded the destination level does Game then
+        /// save the destination portal from the event.
         /// </summary>
         private void ActivatePortal(Portal portal)
         {
-            portal.Activate();
-            PortalActivated.Raise(portal);
+            if (portal.Activate())
+            {
+                PortalActivated.Raise(portal);
+            }
         }
 
         #region Private Members

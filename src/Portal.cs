@@ -137,22 +137,24 @@ namespace StarTaker
         /// <summary>
         /// Activate the destination to apply the transitioning to the destination level/portal.
         /// </summary>
-        public void Activate()
+        /// <returns>True if the destination level was loaded; false while inactive or cooling down.</returns>
+        public bool Activate()
         {
             // Activation works only while the player's trigger overlaps this portal.
             if (!m_isActive)
             {
                 Debug.LogWarning("Attempting to activate an inactive portal (player is not in the portal's range).");
-                return;
+                return false;
             }
 
             // While the cooldown runs, activation is silently ignored.
             if (this.m_cooldown.Enabled)
             {
-                return;
+                return false;
             }
 
             Game.Instance.LoadLevel(m_destinationLevelFile, this.DestinationPortal);
+            return true;
         }
 
         /// <summary>

@@ -170,6 +170,24 @@ namespace Tests
             Assert.Contains("\"level2\": {", save);
         }
 
+        /// <summary>
+        /// The cooldown is wall-clock time, so the frames come straight after the start.
+        /// </summary>
+        [Fact]
+        public void APortalKeyDuringTheCooldownLoadsNothingAndSavesNothing()
+        {
+            GameHost.Start();
+            GameHost.Run(3, KeyCode.LeftArrow);
+            GameHost.Run(1, KeyCode.R);
+            GameHost.Run(1);
+
+            Assert.Equal("level1", Game.Instance.Map.Name);
+            Assert.Equal((Vector2)GameObject.Find("start").transform.position, (Vector2)GameHost.Player.transform.position);
+            string save = File.ReadAllText(GameHost.SaveFile);
+            Assert.Contains("\"current-level\": \"level1\"", save);
+            Assert.Contains("\"starting-portal\": \"start\"", save);
+        }
+
         [Fact]
         public void ScreenshotsAreWrittenAndViewedOneAfterAnother()
         {
