@@ -87,11 +87,16 @@ namespace StarTaker
         }
 
         /// <summary>
-        /// Indexes wrap in both directions, but an empty screenshot list makes the modulo and the
-        /// list index fail.
+        /// Indexes wrap in both directions. With no screenshots taken there is nothing to step
+        /// through or draw.
         /// </summary>
         public void ProcessScreenshotInput(bool modeSwitch)
         {
+            if (m_screenshotSystem.ScreenshotPaths.Count == 0)
+            {
+                return;
+            }
+
             bool drawScreenshot = modeSwitch;
 
             if (Input.GetKeyUp(m_previousScreenshotKey))

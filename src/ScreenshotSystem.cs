@@ -65,9 +65,14 @@ namespace StarTaker
         private string GetNextScreenshotPath()
         {
             // The next index is the count of known screenshots. With files 0 to 2 present, the
-            // next is screenshot_3.png. A gap in the numbering makes this name an existing file,
-            // and CaptureScreenshot overwrites it.
-            return Path.Combine(m_screenshotsFolderPath, c_screenshotFileFormatString.FormatInvariant(m_screenshotPaths.Count));
+            // next is screenshot_3.png. A gap in the numbering would make this name an existing
+            // file, so the index moves on past names that are taken.
+            int index = m_screenshotPaths.Count;
+            while (File.Exists(Path.Combine(m_screenshotsFolderPath, c_screenshotFileFormatString.FormatInvariant(index))))
+            {
+                ++index;
+            }
+            return Path.Combine(m_screenshotsFolderPath, c_screenshotFileFormatString.FormatInvariant(index));
         }
 
         private static string m_screenshotsFolderPath = Path.Combine(

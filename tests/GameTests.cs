@@ -192,6 +192,14 @@ namespace Tests
         public void ScreenshotsAreWrittenAndViewedOneAfterAnother()
         {
             GameHost.Start();
+            foreach (KeyCode key in new[] { KeyCode.V, KeyCode.N, KeyCode.B, KeyCode.V })
+            {
+                GameHost.Run(1, key);
+                GameHost.Run(1);
+            }
+            Assert.DoesNotContain("[Exception]", GameHost.Output);
+            Assert.Equal(InputSystem.InputMode.Normal, Game.Instance.Input.Mode);
+
             GameHost.Run(1, KeyCode.P);
             GameHost.Run(1, KeyCode.None);
             GameHost.Run(1, KeyCode.P);
@@ -212,6 +220,23 @@ namespace Tests
             GameHost.Run(1, KeyCode.B);
             GameHost.Run(1);
             Assert.EndsWith("DrawTexture screenshot_0 (20, 20, 760, 560)", LastDrawing());
+        }
+
+        [Fact]
+        public void AScreenshotTakesTheNextFreeNameAndOverwritesNoFile()
+        {
+            GameHost.Start();
+            string folder = Path.Combine(Application.streamingAssetsPath, "Screenshots");
+            File.WriteAllText(Path.Combine(folder, "screenshot_1.png"), "kept");
+
+            for (int shot = 0; shot < 2; ++shot)
+            {
+                GameHost.Run(1, KeyCode.P);
+                GameHost.Run(1);
+            }
+
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(folder, "screenshot_1.png")));
+            Assert.True(File.Exists(Path.Combine(folder, "screenshot_2.png")));
         }
 
         [Fact]
