@@ -37,17 +37,17 @@ namespace StarTaker
         }
 
         /// <summary>
-        /// Names are swapped: rightBound is the lowest camera x and leftBound the highest. The 0.5
-        /// offset lines the edges up with tile centres. With half width 8.89 and a 40-wide map, x
-        /// stays between 8.39 and 30.61. There is no upper limit on y.
+        /// leftBound is the lowest camera x and rightBound the highest. The 0.5 offset lines the
+        /// edges up with tile centres. With half width 8.89 and a 40-wide map, x stays between
+        /// 8.39 and 30.61. There is no upper limit on y.
         /// </summary>
         public void SetupCameraForMap(Map map)
         {
             // The minX and minY properties should ensure all monowidth tiles are shown, including whitespace.
             // The map.Width and map.Height allows computing the exact dimensions of the map including whitespace
             // but assumes that the left and bottom bounds are at zero. It's a weaker assumption that I'm OK with.
-            rightBound = horizontalExtent + (map.CameraMinX.HasValue ? map.CameraMinX.Value : 0) - 0.5f;
-            leftBound = (map.CameraMaxX.HasValue ? map.CameraMaxX.Value : map.Width) - horizontalExtent - 0.5f;
+            leftBound = horizontalExtent + (map.CameraMinX.HasValue ? map.CameraMinX.Value : 0) - 0.5f;
+            rightBound = (map.CameraMaxX.HasValue ? map.CameraMaxX.Value : map.Width) - horizontalExtent - 0.5f;
             bottomBound = verticalExtent + (map.CameraMinY.HasValue ? map.CameraMinY.Value : 0) - 0.5f;
         }
 
@@ -69,7 +69,7 @@ namespace StarTaker
                 // Camera movement is done in LateUpdate to avoid camera jerking.
                 Vector2 followPoint = m_follow.transform.position;
                 // z is set to -10 so the camera stays in front of the 2D scene.
-                transform.position = new Vector3(Mathf.Clamp(followPoint.x, rightBound, leftBound), Mathf.Max(followPoint.y, bottomBound), -10);
+                transform.position = new Vector3(Mathf.Clamp(followPoint.x, leftBound, rightBound), Mathf.Max(followPoint.y, bottomBound), -10);
                 CameraMoved.Raise(this);
             }
         }
@@ -78,7 +78,7 @@ namespace StarTaker
         #region Private Members
         private float verticalExtent;
         private float horizontalExtent;
-        private float rightBound, leftBound, bottomBound;
+        private float leftBound, rightBound, bottomBound;
         private Transform m_follow;
 
         // This is the singleton property. It's simpler to access it this way instead of dealing with
