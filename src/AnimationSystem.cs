@@ -19,8 +19,7 @@ namespace StarTaker
         /// </summary>
         public static AnimationSystem Create(Configuration.Animation config)
         {
-            AnimationSystem animationController = new AnimationSystem();
-            return animationController;
+            return new AnimationSystem();
         }
 
         /// <summary>

@@ -40,19 +40,19 @@ namespace StarTaker
         /// </summary>
         public static InputSystem Create(Configuration.Input config)
         {
-            InputSystem inputController = new InputSystem();
+            InputSystem inputSystem = new InputSystem();
 
-            if (!LoadKeyMappingFromConfigurationValue(config.ActivateTriggerKey, ref inputController.m_activateTriggerKey) ||
-                !LoadKeyMappingFromConfigurationValue(config.NextScreenshotKey, ref inputController.m_nextScreenshotKey) ||
-                !LoadKeyMappingFromConfigurationValue(config.PreviousScreenshotKey, ref inputController.m_previousScreenshotKey) ||
-                !LoadKeyMappingFromConfigurationValue(config.ReloadKey, ref inputController.m_reloadKey) ||
-                !LoadKeyMappingFromConfigurationValue(config.TakeScreenshotKey, ref inputController.m_takeScreenshotKey) ||
-                !LoadKeyMappingFromConfigurationValue(config.ToggleScreenshotViewingModeKey, ref inputController.m_toggleScreenshotViewingModeKey))
+            if (!LoadKeyMappingFromConfigurationValue(config.ActivateTriggerKey, ref inputSystem.m_activateTriggerKey) ||
+                !LoadKeyMappingFromConfigurationValue(config.NextScreenshotKey, ref inputSystem.m_nextScreenshotKey) ||
+                !LoadKeyMappingFromConfigurationValue(config.PreviousScreenshotKey, ref inputSystem.m_previousScreenshotKey) ||
+                !LoadKeyMappingFromConfigurationValue(config.ReloadKey, ref inputSystem.m_reloadKey) ||
+                !LoadKeyMappingFromConfigurationValue(config.TakeScreenshotKey, ref inputSystem.m_takeScreenshotKey) ||
+                !LoadKeyMappingFromConfigurationValue(config.ToggleScreenshotViewingModeKey, ref inputSystem.m_toggleScreenshotViewingModeKey))
             {
                 return null;
             }
 
-            return inputController;
+            return inputSystem;
         }
 
         public void Update()

@@ -40,8 +40,7 @@ namespace StarTaker.Configuration
                         {
                             ContractResolver = new DashCasePropertyNamesContractResolver()
                         });
-                        var mainConfiguration = jsonSerializer.Deserialize<MainConfiguration>(new JsonTextReader(streamReader));
-                        return mainConfiguration;
+                        return jsonSerializer.Deserialize<MainConfiguration>(new JsonTextReader(streamReader));
                     }
                 }
             }
