@@ -106,7 +106,7 @@ namespace StarTaker
             }
 
             // Create visuals.
-            var playerVisualsGameObject = new GameObject(c_playerSortingLayer);
+            var playerVisualsGameObject = new GameObject(Player.NAME);
             var playerSpriteRenderer = playerVisualsGameObject.AddComponent<SpriteRenderer>();
             playerSpriteRenderer.sprite = SpriteManager.Instance.GetSprite("player");
             playerSpriteRenderer.sortingLayerName = c_playerSortingLayer;
